@@ -123,7 +123,7 @@ namespace TorbeRo {
     /// <summary>
     /// Matches by reference, so a pooled copy and its base weapon are told apart.
     /// </summary>
-    public static void EditWeapon(GameObject weapon, UnitBlueprint unit) { //Edit weapons here !
+    public static void EditWeapon(GameObject weapon, UnitBlueprint unit = null) { //Edit weapons here !
       if (weapon == (GameObject)JALVIROLoader.SDic["weapons"]["Throw_Thunderbolt"]) {
         weapon.transform.localScale *= 1.2f;
         // Multiplies the objects per throw to three.
@@ -164,7 +164,7 @@ namespace TorbeRo {
     /// Compares by reference against entries in the clothes dictionary; only these two props are
     /// recoloured.
     /// </summary>
-    public static void EditProp(GameObject cloth, UnitBlueprint unit) { //Edit Props eg. Hats/Accessories here
+    public static void EditProp(GameObject cloth, UnitBlueprint unit = null) { //Edit Props eg. Hats/Accessories here
       if (cloth == (GameObject)JALVIROLoader.SDic["clothes"]["zeushairandbeard001"]) {
         foreach (Renderer renderer in cloth.GetComponentsInChildren<Renderer>()) {
           foreach (Material material in renderer.materials) { material.color = new Color(4f, 4f, 0f); }
@@ -177,11 +177,11 @@ namespace TorbeRo {
       }
     }
     
-    public static void EditMoves(GameObject move, LandfallUnitDatabase db, UnitBlueprint unit) { //Edit Moves eg. Jumps, kicks, dodges, etc. here
+    public static void EditMoves(GameObject move, LandfallUnitDatabase db, UnitBlueprint unit = null) { //Edit Moves eg. Jumps, kicks, dodges, etc. here
       
     }
     
-    public static void EditProjectile(GameObject proj, UnitBlueprint unit) { //Edit Projectile eg. DodgeObjects, InstantEffectsOnHit here
+    public static void EditProjectile(GameObject proj, UnitBlueprint unit = null) { //Edit Projectile eg. DodgeObjects, InstantEffectsOnHit here
       
     }
 
