@@ -13,6 +13,8 @@ namespace UnityEngine
 	{
 		internal static List<Object> all = new List<Object>();
 
+		private static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
 		public Object() { all.Add(this); }
 
 		public virtual string name { get; set; }
@@ -47,7 +49,7 @@ namespace UnityEngine
 					if (field.IsNotSerialized) field.SetValue(copy, null);
 					else if (value is Array array) field.SetValue(copy, array.Clone());
 					else if (value != null && !(value is Object) && !(value is string) && value.GetType().IsClass && value.GetType().IsSerializable)
-						field.SetValue(copy, typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null));
+						field.SetValue(copy, memberwiseClone.Invoke(value, null));
 				}
 			return copy;
 		}

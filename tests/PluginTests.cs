@@ -44,7 +44,7 @@ namespace TorbeRo.Tests
 
 		internal static T Item<T>(string category, string name) => (T)JALVIROLoader.SDic[category][name];
 
-		internal static Color ColorOf(GameObject item) => item.GetComponentInChildren<Renderer>().materials[0].color;
+		internal static Color ColorOf(GameObject item) => item.GetComponentInChildren<Renderer>().sharedMaterials[0].color;
 
 		[Fact]
 		public void StartRunsMainAwakeToItsEndAndWritesTheEightCatalogues()

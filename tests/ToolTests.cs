@@ -60,14 +60,13 @@ namespace TorbeRo.Tests
 		[Fact]
 		public void SssRegistersRenamedClonesWithNewIds()
 		{
-			List<GameObject> weapons = (List<GameObject>)typeof(LandfallUnitDatabase).GetField("Weapons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(LandfallUnitDatabase.GetDatabase());
 			GameObject axe = Item<GameObject>("weapons", "Jarl_Axe");
 			int axeID = axe.GetComponent<WeaponItem>().Entity.GUID.m_ID;
 			GameObject clone = UManager.sss("Test_Axe", axe);
 			Assert.Equal("Test_Axe", clone.name);
 			Assert.Equal("Test_Axe", clone.GetComponent<WeaponItem>().Entity.Name);
 			Assert.NotEqual(axeID, clone.GetComponent<WeaponItem>().Entity.GUID.m_ID);
-			Assert.Contains(clone, weapons);
+			Assert.Contains(clone, LandfallUnitDatabase.GetDatabase().Weapons);
 			Assert.Equal("Jarl_Axe", axe.GetComponent<WeaponItem>().Entity.Name);
 			Assert.Equal(axeID, axe.GetComponent<WeaponItem>().Entity.GUID.m_ID);
 
