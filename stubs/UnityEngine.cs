@@ -73,7 +73,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			Component component = (Component)Activator.CreateInstance(type);
-			component.gameObject = this;
+			component.Attach(this);
 			components.Add(component);
 			type.GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, null);
 			return component;
@@ -94,7 +94,7 @@ namespace UnityEngine
 			foreach (Component component in components)
 			{
 				Component componentCopy = (Component)component.Clone();
-				componentCopy.gameObject = copy;
+				componentCopy.Attach(copy);
 				copy.components.Add(componentCopy);
 			}
 			copy.transform.children = transform.children.Select(child => child.gameObject.Copy().transform).ToList();
@@ -104,7 +104,11 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		public GameObject gameObject { get; internal set; }
+		private GameObject attachedTo;
+
+		public GameObject gameObject => attachedTo;
+
+		internal void Attach(GameObject gameObject) => attachedTo = gameObject;
 
 		public Transform transform => gameObject.transform;
 

@@ -91,6 +91,8 @@ namespace TorbeRo.Tests
 			UnitBlueprint hera = Item<Faction>("factions", "Ancient").Units.Last();
 			Assert.Equal("赫拉", hera.Name);
 			Assert.Equal(3555f, hera.health);
+			Assert.Equal(5, hera.m_props.Length);
+			Assert.Equal(new[] { "ProjectileDodge_Painter", "Fencer_Dodge", "Wings", "Move_Block_Thor", "Chukonu_Walk" }, hera.objectsToSpawnAsChildren.Select(move => move.name));
 		}
 
 		[Fact]

@@ -76,11 +76,14 @@ namespace TorbeRo.Tests
 		}
 
 		[Fact]
-		public void CopyHelpersCopyFieldsShallowlyAndStopAtAMissingName()
+		public void CopyHelpersCopyOwnAndInheritedFieldsShallowlyAndStopAtAMissingName()
 		{
 			RangeWeapon from = new GameObject("From").AddComponent<RangeWeapon>();
 			from.numberOfObjects = 5;
-			Assert.Equal(5, new GameObject("To").AddCopiedComponent(from).GetComponent<RangeWeapon>().numberOfObjects);
+			from.hideFlags = HideFlags.DontSave;
+			RangeWeapon copy = new GameObject("To").AddCopiedComponent(from).GetComponent<RangeWeapon>();
+			Assert.Equal(5, copy.numberOfObjects);
+			Assert.Equal(HideFlags.DontSave, copy.hideFlags);
 
 			UnitBlueprint source = ScriptableObject.CreateInstance<UnitBlueprint>();
 			source.health = 7f;

@@ -47,11 +47,11 @@ namespace SLMA {
 		/// </summary>
 		public static T DeepCopyOf<T>(this T self, T from) where T : class
 		{
-			foreach (var field in typeof(T).GetFields(~System.Reflection.BindingFlags.Default)) {
+			foreach (var field in typeof(T).GetFields(~System.Reflection.BindingFlags.DeclaredOnly)) {
 				try { field.SetValue(self, field.GetValue(from)); }
 				catch { UnityEngine.Debug.Log("[UModLoader] Couldn't DeepCopy a field... :("); }
 			}
-			foreach (var prop in typeof(T).GetProperties(~System.Reflection.BindingFlags.Default)) {
+			foreach (var prop in typeof(T).GetProperties(~System.Reflection.BindingFlags.DeclaredOnly)) {
 				if (prop.CanWrite && prop.CanRead)
 				{
 					try { prop.SetValue(self, prop.GetValue(from)); }
@@ -63,7 +63,7 @@ namespace SLMA {
 
 		public static T CopyField<T>(this T self, string name, T from) where T : class
 		{
-			var field = typeof(T).GetField(name, ~System.Reflection.BindingFlags.Default);
+			var field = typeof(T).GetField(name, ~System.Reflection.BindingFlags.DeclaredOnly);
 			if (field != null)
 			{
 				try { field.SetValue(self, field.GetValue(from)); return self; }
@@ -78,7 +78,7 @@ namespace SLMA {
 		public static T CopyField<T>(this T self, string[] names, T from) where T : class //not using Dictionary<string, string> because object.field != string
 		{
 			foreach (var name in names) {
-				var field = typeof(T).GetField(name, ~System.Reflection.BindingFlags.Default);
+				var field = typeof(T).GetField(name, ~System.Reflection.BindingFlags.DeclaredOnly);
 				if (field == null) 
 				{ 
 					UnityEngine.Debug.Log("[UModLoader] Couldn't CopyField : a field named '" + name + "' wasn't found");
@@ -92,14 +92,14 @@ namespace SLMA {
 
 		public static T SetField<T>(this T self, string name, object value) where T : class
 		{
-			var field = typeof(T).GetField(name, ~System.Reflection.BindingFlags.Default);
+			var field = self.GetType().GetField(name, ~System.Reflection.BindingFlags.DeclaredOnly);
 			if (field != null) field.SetValue(self, value);
 			return self;
 		}
 
 		public static object GetField<T>(this T self, string name) where T : class
 		{
-			var field = typeof(T).GetField(name, ~System.Reflection.BindingFlags.Default);
+			var field = self.GetType().GetField(name, ~System.Reflection.BindingFlags.DeclaredOnly);
 			if (field != null) return field.GetValue(self);
 			return null;
 		}

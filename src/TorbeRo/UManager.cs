@@ -115,8 +115,8 @@ namespace TorbeRo {
         // Health is set outright, not multiplied, unlike the other units.
         unit.health = 3555;
         unit.sizeMultiplier *= 1.25f;
-        // Clothing and moves share one props array here.
-        unit.m_props = new GameObject[] { (GameObject)JALVIROLoader.SDic["clothes"]["Viking_Hair004"], (GameObject)JALVIROLoader.SDic["clothes"]["Ancient_zeus001"], (GameObject)JALVIROLoader.SDic["clothes"]["Good_Elephantrider_shirt001"], (GameObject)JALVIROLoader.SDic["clothes"]["Good_Timeninja_PTskirt001"], (GameObject)JALVIROLoader.SDic["clothes"]["Ancient_Sandals_High"], (GameObject)JALVIROLoader.SDic["moves"]["ProjectileDodge_Painter"], (GameObject)JALVIROLoader.SDic["moves"]["Fencer_Dodge"], (GameObject)JALVIROLoader.SDic["moves"]["Wings"], (GameObject)JALVIROLoader.SDic["moves"]["Move_Block_Thor"], (GameObject)JALVIROLoader.SDic["moves"]["Chukonu_Walk"] };
+        unit.m_props = new GameObject[] { (GameObject)JALVIROLoader.SDic["clothes"]["Viking_Hair004"], (GameObject)JALVIROLoader.SDic["clothes"]["Ancient_zeus001"], (GameObject)JALVIROLoader.SDic["clothes"]["Good_Elephantrider_shirt001"], (GameObject)JALVIROLoader.SDic["clothes"]["Good_Timeninja_PTskirt001"], (GameObject)JALVIROLoader.SDic["clothes"]["Ancient_Sandals_High"] };
+        unit.objectsToSpawnAsChildren = new GameObject[] { (GameObject)JALVIROLoader.SDic["moves"]["ProjectileDodge_Painter"], (GameObject)JALVIROLoader.SDic["moves"]["Fencer_Dodge"], (GameObject)JALVIROLoader.SDic["moves"]["Wings"], (GameObject)JALVIROLoader.SDic["moves"]["Move_Block_Thor"], (GameObject)JALVIROLoader.SDic["moves"]["Chukonu_Walk"] };
       }
     }
     
@@ -188,11 +188,11 @@ namespace TorbeRo {
     //Class' variables : [We recommend putting your nested Dictionaries in here]
     public static Dictionary<string, object> blueprints { get { return JALVIROLoader.SDic["blueprints"]; } }
     /// <summary>
-    /// Private and public, instance and static fields are all found, since every flag bit is set;
-    /// returns null when no field has that name.
+    /// Private and public, instance and static fields of the object's own type are found, and
+    /// those of its base classes unless private; returns null when no field has that name.
     /// </summary>
     public static object GetField<T>(this T self, string name) where T : class {
-      var field = typeof(T).GetField(name, ~System.Reflection.BindingFlags.Default);
+      var field = self.GetType().GetField(name, ~System.Reflection.BindingFlags.DeclaredOnly);
       if (field != null) return field.GetValue(self);
       return null;
     }
@@ -200,7 +200,7 @@ namespace TorbeRo {
     /// Leaves the object unchanged when no field has that name, and returns it to allow chaining.
     /// </summary>
     public static T SetField<T>(this T self, string name, object value) where T : class {
-      var field = typeof(T).GetField(name, ~System.Reflection.BindingFlags.Default);
+      var field = self.GetType().GetField(name, ~System.Reflection.BindingFlags.DeclaredOnly);
       if (field != null) field.SetValue(self, value);
       return self;
     }
