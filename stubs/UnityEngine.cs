@@ -106,6 +106,7 @@ namespace UnityEngine
 	{
 		private GameObject attachedTo;
 
+		// Read-only, as in the engine, so copying a component's properties never moves it to another object.
 		public GameObject gameObject => attachedTo;
 
 		internal void Attach(GameObject gameObject) => attachedTo = gameObject;
