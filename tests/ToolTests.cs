@@ -58,11 +58,11 @@ namespace TorbeRo.Tests
 		}
 
 		[Fact]
-		public void SssRegistersRenamedClonesWithNewIds()
+		public void CreateCopyRegistersRenamedClonesWithNewIds()
 		{
 			GameObject axe = Item<GameObject>("weapons", "Jarl_Axe");
 			int axeID = axe.GetComponent<WeaponItem>().Entity.GUID.m_ID;
-			GameObject clone = UManager.sss("Test_Axe", axe);
+			GameObject clone = UManager.CreateCopy("Test_Axe", axe);
 			Assert.Equal("Test_Axe", clone.name);
 			Assert.Equal("Test_Axe", clone.GetComponent<WeaponItem>().Entity.Name);
 			Assert.NotEqual(axeID, clone.GetComponent<WeaponItem>().Entity.GUID.m_ID);
@@ -70,7 +70,7 @@ namespace TorbeRo.Tests
 			Assert.Equal("Jarl_Axe", axe.GetComponent<WeaponItem>().Entity.Name);
 			Assert.Equal(axeID, axe.GetComponent<WeaponItem>().Entity.GUID.m_ID);
 
-			GameObject cloth = UManager.sss("Test_Hair", Item<GameObject>("clothes", "Viking_Hair004"));
+			GameObject cloth = UManager.CreateCopy("Test_Hair", Item<GameObject>("clothes", "Viking_Hair004"));
 			Assert.Equal("Test_Hair", cloth.GetComponent<PropItem>().Entity.Name);
 			Assert.Contains(cloth, LandfallUnitDatabase.GetDatabase().CharacterProps);
 		}

@@ -226,28 +226,28 @@ namespace TorbeRo {
     /// Clones obj into the pool under name, gives it a new ID and adds it to the database's private
     /// list for its kind of entity.
     /// </summary>
-    public static GameObject sss(string name, GameObject obj, HideFlags hideFlags = HideFlags.DontSave) { //used to help creating new things based off previous things
+    public static GameObject CreateCopy(string name, GameObject obj, HideFlags hideFlags = HideFlags.DontSave) { //used to help creating new things based off previous things
       LandfallUnitDatabase db = LandfallUnitDatabase.GetDatabase();
 
-      GameObject weaponobj = SLMA.UPool.MyPool.AddObject(name, obj, true, hideFlags);
+      GameObject copy = SLMA.UPool.MyPool.AddObject(name, obj, true, hideFlags);
       // Checks the children too, since the entity component may not sit on the root object.
-      var weapon = weaponobj.GetComponentInChildren<IDatabaseEntity>();
-      weaponobj.name = name;
+      var item = copy.GetComponentInChildren<IDatabaseEntity>();
+      copy.name = name;
 
-      if (weapon != null) {
-        weapon.Entity.Name = name;
+      if (item != null) {
+        item.Entity.Name = name;
         // A new ID keeps the clone from sharing the source item's database ID.
-        weapon.Entity.GenerateNewID();
+        item.Entity.GenerateNewID();
         // The lists are private, so reflection finds them by field name; a rename in the game
         // would make GetField return null and throw here.
-        if (weapon is WeaponItem) ((List<GameObject>)typeof(LandfallUnitDatabase).GetField("Weapons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(db)).Add(weaponobj);
-        else if (weapon is PropItem) ((List<GameObject>)typeof(LandfallUnitDatabase).GetField("CharacterProps", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(db)).Add(weaponobj);
-        else if (weapon is Landfall.TABS.UnitEditor.SpecialAbility) ((List<GameObject>)typeof(LandfallUnitDatabase).GetField("CombatMoves", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(db)).Add(weaponobj);
-        else if (weapon is ProjectileEntity) ((List<GameObject>)typeof(LandfallUnitDatabase).GetField("Projectiles", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(db)).Add(weaponobj);
+        if (item is WeaponItem) ((List<GameObject>)typeof(LandfallUnitDatabase).GetField("Weapons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(db)).Add(copy);
+        else if (item is PropItem) ((List<GameObject>)typeof(LandfallUnitDatabase).GetField("CharacterProps", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(db)).Add(copy);
+        else if (item is Landfall.TABS.UnitEditor.SpecialAbility) ((List<GameObject>)typeof(LandfallUnitDatabase).GetField("CombatMoves", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(db)).Add(copy);
+        else if (item is ProjectileEntity) ((List<GameObject>)typeof(LandfallUnitDatabase).GetField("Projectiles", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(db)).Add(copy);
         
       }
 
-      return weaponobj;
+      return copy;
     }
 
     public static void EditUnits(GameObject unit) { //Edit Specific Unit Prefabs here
