@@ -79,14 +79,14 @@ public class Main : BaseUnityPlugin
 
         Debug.Log("Loaded TorbeRo Successfully");
 
-        loading();
+        WriteIDCatalogues();
     }
 
     /// <summary>
     /// Writes one text catalogue per database category into a folder relative to the working
     /// directory; existing files are overwritten because File.CreateText truncates.
     /// </summary>
-    public static void loading()
+    public static void WriteIDCatalogues()
     {
         //生成一个ID大全txt
 		LandfallUnitDatabase database = LandfallUnitDatabase.GetDatabase();
