@@ -92,8 +92,7 @@ public class Main : BaseUnityPlugin
 		LandfallUnitDatabase database = LandfallUnitDatabase.GetDatabase();
 		// CreateDirectory does nothing if the folder already exists, so this check only decides
 		// whether the message is logged.
-		bool flag = !Directory.Exists("模组数据导出");
-		if (flag)
+		if (!Directory.Exists("模组数据导出"))
 		{
 			Directory.CreateDirectory("模组数据导出");
 			Debug.Log("创建中....");
@@ -115,10 +114,9 @@ public class Main : BaseUnityPlugin
 			streamWriter.WriteLine("" + "ID" + "：" + unitBlueprint.Entity.GUID.m_ID);
 			streamWriter.WriteLine("" + "damage" + "：" + unitBlueprint.damageMultiplier);
 			streamWriter.WriteLine("是否双手：" + unitBlueprint.holdinigWithTwoHands.ToString());
-			bool holdinigWithTwoHands = unitBlueprint.holdinigWithTwoHands;
 			// Both branches write the same line, so the two-handed flag changes nothing about the
 			// output.
-			if (holdinigWithTwoHands)
+			if (unitBlueprint.holdinigWithTwoHands)
 			{
 				streamWriter.WriteLine("" + "Right" + "：" + unitBlueprint.RightWeapon);
 			}
@@ -148,13 +146,11 @@ public class Main : BaseUnityPlugin
 		{
 			streamWriter2.WriteLine("" + "编号" + "：" + num);
 			streamWriter2.WriteLine("Name：" + gameObject.name);
-			bool flag3 = gameObject.GetComponent<MeleeWeapon>();
-			if (flag3)
+			if (gameObject.GetComponent<MeleeWeapon>())
 			{
 				streamWriter2.WriteLine("类型：近战");
 			}
-			bool flag4 = gameObject.GetComponent<RangeWeapon>();
-			if (flag4)
+			if (gameObject.GetComponent<RangeWeapon>())
 			{
 				streamWriter2.WriteLine("类型：远程");
 			}
@@ -243,7 +239,7 @@ public class Main : BaseUnityPlugin
 			streamWriter9.WriteLine("");
             // Effects and explosions are taken from every loaded asset rather than from the
             // database, so they have no running number and may include duplicates.
-            Resources.FindObjectsOfTypeAll<UnitEffectBase>().ToList<UnitEffectBase>().ForEach(delegate(UnitEffectBase effectBase)
+            Resources.FindObjectsOfTypeAll<UnitEffectBase>().ToList().ForEach(delegate(UnitEffectBase effectBase)
 				{
                     streamWriter9.WriteLine("Name：" + effectBase.name);
                     streamWriter9.WriteLine("" + "id" + "：" + effectBase.effectID);
