@@ -16,7 +16,7 @@ public class SLMATool
 	static SLMATool()
 	{
 		dicts = new Dictionary<string, Dictionary<string, object>>();
-		SLMATool.moddicts = new Dictionary<string, Dictionary<string, Dictionary<string, object>>>();
+		moddicts = new Dictionary<string, Dictionary<string, Dictionary<string, object>>>();
 	}
 	/// <summary>
 	/// Copies unitToCopy (or starts from a blank blueprint when it is null), names the copy, gives it
@@ -50,11 +50,11 @@ public class SLMATool
 			}
 			else 
 			{
-				var cast = faction.Units.ToList();
-				cast.Add(unit);
+				var roster = faction.Units.ToList();
+				roster.Add(unit);
 				// The property receives a new array, so references to the old roster stay
 				// unchanged.
-				faction.Units = cast.ToArray();
+				faction.Units = roster.ToArray();
 			}
 		}
 	}

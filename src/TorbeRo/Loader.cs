@@ -13,9 +13,9 @@ namespace TorbeRo
 		/// </summary>
 		private void Awake()
 		{
-			GameObject gameObject = new GameObject("TorbeRo");
-			Object.DontDestroyOnLoad(gameObject);
-			gameObject.AddComponent<Main>();
+			GameObject host = new GameObject("TorbeRo");
+			Object.DontDestroyOnLoad(host);
+			host.AddComponent<Main>();
 		}
 	}
 }
